@@ -23,12 +23,12 @@ namespace SolucoesClassLibrary
         public string SignRPS(string certName, string sAssinatura)
         {
             X509Certificate2 certificate = GetCertificateFromStore(certName);
-            if (certificate != null)
+            if (certificate != null && certificate.HasPrivateKey)
             {
                 ASCIIEncoding Encoder = new ASCIIEncoding();
-                RSACryptoServiceProvider objPrivateKey = new RSACryptoServiceProvider();
+                RSA objPrivateKey = new RSACryptoServiceProvider();
 
-                objPrivateKey = certificate.PrivateKey as System.Security.Cryptography.RSACryptoServiceProvider;
+                objPrivateKey = certificate.GetRSAPrivateKey();
 
                 // ASCIIEncoding turns characters outside 7-bit ASCII into '?', so accented text is
                 // signed as those substituted bytes.
@@ -44,7 +44,7 @@ namespace SolucoesClassLibrary
                 return sBase64;
             }
 
-            // An empty string, not null, tells the COM caller that no valid certificate matched.
+            // An empty string, not null, tells the COM caller that no valid certificate with a private key matched.
             return "";
         }
 

@@ -14,7 +14,7 @@ public class SolucoesTests
     {
         PKCS12 p12 = new PKCS12(File.ReadAllBytes(pfx), "teste");
         MonoCertificate cert = p12.Certificates[0];
-        cert.RSA = (RSA)p12.Keys[0];
+        if (p12.Keys.Count > 0) cert.RSA = (RSA)p12.Keys[0];
         var store = X509StoreManager.CurrentUser.Open("MY", true);
         store.Import(cert);
         try { return new Solucoes().SignRPS(certName, text); }
@@ -36,5 +36,6 @@ public class SolucoesTests
     {
         Assert.Equal("", SignWith("expired.pfx", "CN=Expirado, O=Teste, C=BR", "RPS"));
         Assert.Equal("", SignWith("valid.pfx", "CN=Ninguem, O=Teste, C=BR", "RPS"));
+        Assert.Equal("", SignWith("nokey.pfx", "CN=SemChave, O=Teste, C=BR", "RPS"));
     }
 }
