@@ -26,9 +26,7 @@ namespace SolucoesClassLibrary
             if (certificate != null && certificate.HasPrivateKey)
             {
                 ASCIIEncoding Encoder = new ASCIIEncoding();
-                RSA objPrivateKey = new RSACryptoServiceProvider();
-
-                objPrivateKey = certificate.GetRSAPrivateKey();
+                RSA objPrivateKey = certificate.GetRSAPrivateKey();
 
                 // ASCIIEncoding turns characters outside 7-bit ASCII into '?', so accented text is
                 // signed as those substituted bytes.
@@ -40,8 +38,7 @@ namespace SolucoesClassLibrary
                 // identifier placed in the PKCS#1 padding.
                 RSAFormatter.SetHashAlgorithm("SHA1");
                 signatureBytes = RSAFormatter.CreateSignature(SHsignatureBytes);
-                string sBase64 = Convert.ToBase64String(signatureBytes);
-                return sBase64;
+                return Convert.ToBase64String(signatureBytes);
             }
 
             // An empty string, not null, tells the COM caller that no valid certificate with a private key matched.
